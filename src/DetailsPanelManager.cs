@@ -33,8 +33,8 @@ public class DetailsPanelManager
     private void ShowInfoType(TileInfoType infoType)
     {
         entityDetails.SetVisible(infoType == TileInfoType.ENTITY);
-        // The tile panel stays visible for any type except NONE; the entity panel only for ENTITY.
-        tileDetails.SetVisible(infoType != TileInfoType.NONE);
+        // The tile panel stays visible for any type except EMPTY; the entity panel only for ENTITY.
+        tileDetails.SetVisible(infoType != TileInfoType.EMPTY);
         tileDetailsGroupPanel.color = infoType.GetColor();
     }
 
@@ -54,6 +54,6 @@ public class DetailsPanelManager
     public void HideAllPanels()
     {
         tileDetailsGroup.SetActive(false);
-        ShowInfoType(TileInfoType.NONE);
+        ShowInfoType(TileInfoType.EMPTY);
     }
 }

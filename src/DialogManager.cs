@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum DialogMode { ExitToMenu }
+
 /// <summary>
 /// Confirmation dialog; showing it pauses the replay.
 /// </summary>
@@ -34,9 +36,9 @@ public class DialogManager
     private void SetMode(DialogMode _mode)
     {
         this.mode = _mode;
-        if (mode == DialogMode.EXIT)
+        if (mode == DialogMode.ExitToMenu)
         {
-            // Only EXIT sets a text; other modes keep whatever text was shown last.
+            // Only ExitToMenu sets a text; other modes keep whatever text was shown last.
             dialogText.text = "Vols tornar al menu?";
         }
     }
@@ -51,8 +53,8 @@ public class DialogManager
     public void PressYes()
     {
         dialog.SetActive(false);
-        // Only EXIT acts on Yes; other modes just close.
-        if (mode == DialogMode.EXIT)
+        // Only ExitToMenu acts on Yes; other modes just close.
+        if (mode == DialogMode.ExitToMenu)
         {
             SceneLoader.LoadMainMenu();
         }

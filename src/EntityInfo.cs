@@ -295,7 +295,7 @@ public class EntityInfo
 
     public void TakeDamage(Team attackingTeam, int damage)
     {
-        if (Utils.DEBUG) Debug.Assert(!type.Equals(EntityType.WORKER));
+        if (Utils.DEBUG) Debug.Assert(!type.Equals(EntityType.Worker));
         currentHP -= damage;
 
         // A town never dies: at zero loyalty it stays at 1 and changes hands. A neutral attacker

@@ -358,7 +358,7 @@ public class MapEditorManager : MonoBehaviour
             return new Location(location.x, mapSize.y - 1 - location.y);
         }
 
-        if (symmetry == Symmetry.POINT)
+        if (symmetry == Symmetry.ROTATIONAL)
         {
             return new Location(mapSize.x - 1 - location.x, mapSize.y - 1 - location.y);
         }

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum ResourceType { Wood, Iron, Crystal }
+
 // Keep in sync with Unity code (Scripts/Extensions.cs)
 internal static class ResourceTypeMethods
 {

@@ -142,7 +142,7 @@ public class RoundData
         Utils.DEBUG_VERBOSE_3("Getting current cell " + currentEntity.ToString());
         // currentEntity must have been set by ScheduleEntity or MoveEntity before any action on
         // the current entity.
-        Utils.ASSERT(currentEntity.InBounds(0, 0, boardSize.x, boardSize.y));
+        Utils.ASSERT(currentEntity.IsOnMap(boardSize.x, boardSize.y));
         return GetCell(currentEntity);
     }
     /**
@@ -324,7 +324,7 @@ public class RoundData
 
         attacker.Attack();
         // The attack is recorded even when no entity was hit, so empty-tile attacks still show.
-        attackList.Add(new AttackInfo(currentEntity, target, (entityX ? AttackType.EntityAoE : AttackType.Entity), attacker.GetTeam()));
+        attackList.Add(new AttackInfo(currentEntity, target, (entityX ? AttackType.AoE : AttackType.Single), attacker.GetTeam()));
     }
 
     /// <summary>
@@ -380,7 +380,7 @@ public class RoundData
         var currentTeam = GetCurrentEntity().GetTeam();
         // New entities belong to the current entity's team and start with CONSTRUCTION_TURNS to
         // build.
-        var newEntity = new EntityInfo(unitID, entityType, currentTeam, spawnLocation, GameConstants.CONSTRUCTION_TURNS);
+        var newEntity = new EntityInfo(unitID, entityType, currentTeam, spawnLocation, GameConstants.CONSTRUCTION_TURNS, EntityStatus.ALIVE);
         GetCell(spawnLocation).AddEntity(newEntity);
         GetTeamInfo(currentTeam).AddEntity(newEntity);
         return newEntity;

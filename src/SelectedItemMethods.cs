@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum SelectedItem { Plains, Mountain, Water, WoodSource, IronSource, CrystalSource, Town, Scout, Soldier, Archer, Knight, Mage, Tower, TeamABase, TeamBBase }
+
 internal static class SelectedItemMethods
 {
     /** Returns true if the selected item can be placed multiple times. */

@@ -25,7 +25,7 @@ public class SelectedTileManager {
 
     void ResetData() {
         selectedCellData = null;
-        SetSelectedInfoType(TileInfoType.NONE);
+        SetSelectedInfoType(TileInfoType.EMPTY);
     }
 
     public Location GetSelectedLocation() {

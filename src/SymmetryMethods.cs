@@ -1,5 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// The symmetry dropdown's options in order; NONE, no map yet, is not one of them.
+/// </summary>
+public enum Symmetry { ROTATIONAL, HORIZONTAL, VERTICAL, NONE }
+
 internal static class SymmetryMethods
 {
     /// <summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum Team { TeamA, TeamB, Neutral }
+
 // Keep in sync with Unity code (Scripts/Extensions.cs)
 internal static class TeamMethods
 {

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum TerrainType { Plains, WoodSource, IronSource, CrystalSource, Mountain, Water, None }
+
 // Keep in sync with Unity code (Scripts/Extensions.cs)
 internal static class TerrainTypeMethods
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Constants for each type of info in a tile
-enum TileInfoType {
+public enum TileInfoType {
     /// <summary>
     /// ANY allows both kinds of content and EMPTY allows neither.
     /// </summary>

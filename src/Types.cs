@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum EntityType { Worker, Scout, Soldier, Archer, Knight, Mage, Catapult, Base, Tower, Barrack, Town }
+
+public enum AttackType { Single, AoE, Impact }
+
+/// <summary>
+/// ALIVE comes first: it is the status a copy of an EntityInfo starts with.
+/// </summary>
+public enum EntityStatus { ALIVE, TO_BE_BORN, JUST_DIED }
+
     internal static class EntityTypeMethods {
         /// <summary>
         /// Unknown types return null, so the Get* helpers below then throw a

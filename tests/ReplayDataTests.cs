@@ -1,0 +1,48 @@
+using System.IO;
+using Xunit;
+
+// The engine stand-in and the scripts keep their state in statics: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class ReplayDataTests
+{
+    public static readonly string ReplayPath = Path.Combine(System.AppContext.BaseDirectory, "data", "replay.txt");
+
+    [Fact]
+    public void ReadsTheRoundsOfAReplayAsReplayManagerDoes()
+    {
+        var replay = new ReplayData(ReplayPath);
+        replay.ReadInitialData();
+        replay.ReadActions();
+
+        Assert.Equal(5, replay.GetRoundCount());
+        Assert.Equal("Blaus", replay.teamA);
+        Assert.Equal(Team.TeamA, replay.winner);
+        // Internal IDs: town 1, neutral soldier 2, bases 3 and 4, then the spawned workers 5 and 6.
+        RoundData round1 = replay.roundDataVec[1], round2 = replay.roundDataVec[2], round3 = replay.roundDataVec[3];
+        EntityInfo worker = round1.entityMap[5];
+        Assert.Equal(new Location(1, 1), worker.GetLocation());
+        Assert.Equal(EntityType.Worker, worker.GetEntityType());
+        Assert.Equal(Team.TeamA, worker.GetTeam());
+        Assert.Equal(EntityStatus.TO_BE_BORN, replay.roundDataVec[0].entitiesToBeSpawnedNextRound[5].GetStatus());
+        Assert.Equal(new Location(1, 2), round2.entityMap[5].GetLocation());
+        Assert.Equal(1, round2.teamBInfo.GetEntityCount(EntityType.Worker));
+        // The soldier kills team B's worker with a beam, then revolts away itself.
+        Assert.False(round3.entityMap.ContainsKey(6));
+        Assert.Equal(EntityStatus.JUST_DIED, round3.entitiesKilledThisRound[6].GetStatus());
+        Assert.Equal(0, round3.teamBInfo.GetEntityCount(EntityType.Worker));
+        Assert.True(round3.entitiesKilledThisRound.ContainsKey(2));
+        Assert.Equal(AttackType.Single, round3.attackList[0].attackType);
+        Assert.Equal(AttackType.Impact, round3.attackList[1].attackType);
+        Assert.Equal(2.0f, round3.entityMap[5].GetCarriedResources(ResourceType.Wood));
+        Assert.Equal(95f, replay.roundDataVec[4].teamAInfo.GetResources(ResourceType.Wood));
+        Assert.Equal(4f, replay.roundDataVec[4].marketInfo.woodToIron);
+        Assert.Equal("R1: hola mon \n", replay.GetConsoleLogs(3, 0));
+        Assert.Equal("R2: vaig al bosc \n", replay.GetConsoleLogs(5, 1));
+
+        string text = replay.ToString();
+        Assert.StartsWith("GAME REPLAY\n\nTeam A: Blaus\nTeam B: Vermells\nWinner: TeamA\n", text);
+        Assert.Contains("of size [6,5] and offset [100,200]", text);
+        Assert.Contains("Unit 3:\nR1: hola mon \n", text);
+    }
+}
