@@ -18,7 +18,7 @@ public class ReplayDataTests
         Assert.Equal(5, replay.GetRoundCount());
         Assert.Equal("Blaus", replay.teamA);
         Assert.Equal(Team.TeamA, replay.winner);
-        // Internal IDs: town 1, neutral soldier 2, bases 3 and 4, then the spawned workers 5 and 6.
+        // Internal IDs: town 1, neutral soldier 2, bases 3 and 4, then the spawned worker 5 and scout 6.
         RoundData round1 = replay.roundDataVec[1], round2 = replay.roundDataVec[2], round3 = replay.roundDataVec[3];
         EntityInfo worker = round1.entityMap[5];
         Assert.Equal(new Location(1, 1), worker.GetLocation());
@@ -26,11 +26,11 @@ public class ReplayDataTests
         Assert.Equal(Team.TeamA, worker.GetTeam());
         Assert.Equal(EntityStatus.TO_BE_BORN, replay.roundDataVec[0].entitiesToBeSpawnedNextRound[5].GetStatus());
         Assert.Equal(new Location(1, 2), round2.entityMap[5].GetLocation());
-        Assert.Equal(1, round2.teamBInfo.GetEntityCount(EntityType.Worker));
-        // The soldier kills team B's worker with a beam, then revolts away itself.
+        Assert.Equal(1, round2.teamBInfo.GetEntityCount(EntityType.Scout));
+        // The soldier kills team B's scout with a beam, then revolts away itself.
         Assert.False(round3.entityMap.ContainsKey(6));
         Assert.Equal(EntityStatus.JUST_DIED, round3.entitiesKilledThisRound[6].GetStatus());
-        Assert.Equal(0, round3.teamBInfo.GetEntityCount(EntityType.Worker));
+        Assert.Equal(0, round3.teamBInfo.GetEntityCount(EntityType.Scout));
         Assert.True(round3.entitiesKilledThisRound.ContainsKey(2));
         Assert.Equal(AttackType.Single, round3.attackList[0].attackType);
         Assert.Equal(AttackType.Impact, round3.attackList[1].attackType);
