@@ -296,15 +296,16 @@ public class Board : MonoBehaviour {
             int entityID = pair.Key;
 
             EntityInfo entityInfo = nextRound.entityMap[entityID];
+            bool visualsToggleStateForUnit = (this.visualsUnitFilter == -1 || this.visualsUnitFilter == entityID) && this.areVisualsEnabled;
 
             // Create dot objects
             if(entityInfo.dots.Count > 0) {
                 dotMap.Add(entityID, new List<GameObject>());
                 foreach(DotInfo dotInfo in entityInfo.dots) {
                     GameObject newDot = GameObject.Instantiate<GameObject>(dot, this.transform.position, this.transform.rotation, this.gameObject.transform);
-                    // New dots and lines take the current global toggle but not the unit filter;
-                    // the filter is applied only when UpdateVisuals runs.
-                    newDot.GetComponent<Dot>().Initialize(dotInfo, areVisualsEnabled);
+                    // New dots and lines are shown as UpdateVisuals would show them: the global
+                    // toggle and the unit filter both apply.
+                    newDot.GetComponent<Dot>().Initialize(dotInfo, visualsToggleStateForUnit);
                     dotMap[entityID].Add(newDot);
                 }
             }
@@ -314,7 +315,7 @@ public class Board : MonoBehaviour {
                 lineMap.Add(entityID, new List<GameObject>());
                 foreach(LineInfo lineInfo in entityInfo.lines) {
                     GameObject newLine = GameObject.Instantiate<GameObject>(line, this.transform.position, this.transform.rotation, this.gameObject.transform);
-                    newLine.GetComponent<Line>().Initialize(lineInfo, areVisualsEnabled);
+                    newLine.GetComponent<Line>().Initialize(lineInfo, visualsToggleStateForUnit);
                     lineMap[entityID].Add(newLine);
                 }
             }
@@ -455,9 +456,9 @@ public class Board : MonoBehaviour {
         Vector2 position;
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(),
 		                                                        Input.mousePosition, Camera.main, out position);
-		// Measuring from rect.min makes (0,0) the bottom-left corner, matching row 0 at the
-		// bottom. The border width is not subtracted here.
-		Vector2 coord = position - GetComponent<RectTransform>().rect.min;
+		// Measuring from rect.min plus the border makes (0,0) the bottom-left corner of the cells,
+		// matching row 0 at the bottom.
+		Vector2 coord = position - GetComponent<RectTransform>().rect.min - Vector2.one * Utils.BOARD_BORDER_WIDTH;
         // Floor instead of an int cast keeps small negative coordinates at -1, so ContainsCell
         // rejects them rather than mapping them to cell 0.
         Location gridPos = new Location((int) Math.Floor(coord.x / cellSize), (int) Math.Floor(coord.y / cellSize));

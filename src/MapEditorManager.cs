@@ -114,8 +114,8 @@ public class MapEditorManager : MonoBehaviour
         if (int.TryParse(widthInputField.text, out newMapWidth) && int.TryParse(heightInputField.text, out newMapHeight))
         {
             CreateNewMap(newMapWidth, newMapHeight, (Symmetry)symmetryDropdown.value);
-            // Offsets are rolled only for a new blank map. Loading from file does not touch these
-            // fields.
+            // Offsets are rolled only for a new blank map. Loading from file puts the file's offsets
+            // in these fields.
             RandomizeOffsets();
         }
     }
@@ -212,6 +212,8 @@ public class MapEditorManager : MonoBehaviour
         List<string> nextLine1 = ReadingUtils.ReadNextLineAsStringList(mapInfo, ref lineIndex);
         int mapOffsetX = int.Parse(nextLine1[0]);
         int mapOffsetY = int.Parse(nextLine1[1]);
+        xOffsetInputField.text = mapOffsetX.ToString();
+        yOffsetInputField.text = mapOffsetY.ToString();
 
         string symmetryMetadata = ReadingUtils.ReadNextLine(mapInfo, ref lineIndex);
         // Symmetry has to be set before any tiles are read, because every placement below is

@@ -75,6 +75,7 @@ public class ReplayManager : MonoBehaviour {
   }
 
   public void UpdatedReplayList() {
+      replayDataMap.Clear();
       totalGameCount = Utils.REPLAY_FILE_PATH_ARRAY.Length;
       UpdateReplay(0);
   }

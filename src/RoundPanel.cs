@@ -36,9 +36,9 @@ public class RoundPanel : MonoBehaviour
         // Get the local coordinates of the round panel relative to itself (because anchoring is not referential)
         float xPos = (localCursor - GetComponent<RectTransform>().rect.min).x;
         float width = GetComponent<RectTransform>().rect.width;
-        // A click at x of width w jumps to floor(N*x/w). A click at the far right edge gives N
-        // itself.
-        int roundToJumpTo = Mathf.FloorToInt(totalRounds * xPos / width);
+        // A click at x of width w jumps to floor(N*x/w). A click at the far right edge lands on the
+        // last round, N-1.
+        int roundToJumpTo = Mathf.Min(Mathf.FloorToInt(totalRounds * xPos / width), totalRounds - 1);
         // Pauses first so playback does not move on from the round that was jumped to.
         replayManager.Pause();
         replayManager.JumpToRound(roundToJumpTo);

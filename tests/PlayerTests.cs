@@ -94,14 +94,18 @@ public class PlayerTests
     public void R5_JumpsToTheEndTheStartAndAClickedRound()
     {
         List<string> lines = PlayReplay("call ReplayEventManager.GoToEnd", "show RoundText", "call ReplayEventManager.GoToStart", "show RoundText",
-                                        "mouse 320 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText");
-        Assert.Equal(new[] { "Ronda 4", "Ronda 0", "Ronda 2" }, Texts(lines, "RoundText"));
+                                        "mouse 320 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText",
+                                        "mouse 620 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText", "key A", "show TileDetailsLocationText");
+        // The bar's right edge is the last round, and the replay goes on working.
+        Assert.Equal(new[] { "Ronda 4", "Ronda 0", "Ronda 2", "Ronda 4" }, Texts(lines, "RoundText"));
+        Assert.Equal(new[] { "Casella [2,2] (amb offset: [102,202])" }, Texts(lines, "TileDetailsLocationText"));
     }
 
     [Fact]
     public void R6_AClickSelectsATileAndItsUnitWhichTheSelectionFollows()
     {
-        List<string> lines = PlayReplay(ReplayTile(0, 0), "click 0", "show Board", "show TileDetailsGroup", "click 0", "show TileDetailsGroup",
+        // The first click is near the upper-right corner of [0,0], inside the board's border.
+        List<string> lines = PlayReplay("mouse 125 185", "click 0", "show Board", "show TileDetailsGroup", "click 0", "show TileDetailsGroup",
                                         "key RightArrow", "frames 20", ReplayTile(1, 1), "click 0", "key RightArrow", "frames 20", "show TileDetailsGroup");
         // Base A at [0,0] sees 20 cells (squared range 18) and reaches 9 (squared range 8).
         Assert.Equal(20, Shown(lines, "Vision Range Panel").Count);
@@ -128,13 +132,16 @@ public class PlayerTests
     public void R8_VTogglesTheDebugDotsAndLinesOfTheSelectedUnitOnly()
     {
         List<string> lines = PlayReplay("key V", "show Board", "show ToggleVisiblesButton", "key V", "show Board",
-                                        "key RightArrow", "frames 20", "key V", ReplayTile(1, 1), "click 0", "show Board");
+                                        "key RightArrow", "frames 20", "key V", ReplayTile(1, 1), "click 0", "show Board",
+                                        "key RightArrow", "frames 20", "show Board");
         Assert.Equal(new[] { "ToggleVisiblesButton image=none color=#FFFFFFFF at=590,310 size=100x100",
                              "ToggleVisiblesImage image=Textures/MenuBar/debug_on color=#FFFFFFFF at=590,310 size=100x100" },
                      Shown(lines, "ToggleVisiblesButton").Concat(Shown(lines, "ToggleVisiblesImage")));
         // Round 0 draws base A's red dot at [1,1] and its line; after the worker is selected in
-        // round 1, only the worker's dot at [1,3] stays, not the scout's line.
-        Assert.Equal(new[] { "Dot(Clone) image=none color=#FF0000FF at=150,210 size=60x60", "Dot(Clone) image=none color=#FF000080 at=150,410 size=60x60" },
+        // round 1, only the worker's dot at [1,3] stays, not the scout's line, and one round on only
+        // its dot at [1,4], not base A's line.
+        Assert.Equal(new[] { "Dot(Clone) image=none color=#FF0000FF at=150,210 size=60x60", "Dot(Clone) image=none color=#FF000080 at=150,410 size=60x60",
+                             "Dot(Clone) image=none color=#FFFF00FF at=150,510 size=60x60" },
                      Shown(lines, "Dot(Clone)"));
         Assert.Single(Shown(lines, "Line(Clone)"));
     }
@@ -184,6 +191,7 @@ public class PlayerTests
         List<string> lines = Play("call ReplayEventManager.ChooseReplayFile", Replay + ";" + Replay, "frames 2",
                                   "call ReplayEventManager.ChooseReplayFile", OtherReplay(), "show GameNumberText", "show TeamANameLabel");
         Assert.Equal(new[] { "Joc 1/1" }, Texts(lines, "GameNumberText"));
+        Assert.Equal(new[] { "Verds" }, Texts(lines, "TeamANameLabel"));
     }
 
     [Fact]
@@ -226,6 +234,9 @@ public class PlayerTests
                            EditorTile(5, 5), "down 0", EditorTile(7, 6), "frames 1", EditorTile(5, 5), "frames 1", "up 0", "show Board");
         Assert.Equal(new[] { "Mountain", "Water", "Plains", "Plains", "Mountain", "Water" },
                      new[] { (5, 5), (6, 5), (7, 5), (7, 6), (14, 5), (13, 5) }.Select(tile => Terrain(lines, tile.Item1, tile.Item2).Split('/')[2]));
+        // On a 50x50 map a cell is 10 pixels, half the border: the last column and row are reached.
+        lines = PlayEditor("set WidthInputField 50", "set HeightInputField 50", "call MapEditorManager.NewMapButtonClicked", "mouse 575 585", "click 0", "show Board");
+        Assert.Equal(new[] { "Mountain", "Mountain", "Plains" }, new[] { (49, 49), (0, 49), (48, 48) }.Select(tile => Terrain(lines, tile.Item1, tile.Item2, 50, 50).Split('/')[2]));
     }
 
     [Fact]
@@ -274,6 +285,7 @@ public class PlayerTests
                      Shown(lines, "Entity(Clone)").Select(line => line.Split(' ')[1].Split('/')[2] + " " + line.Split(' ')[3]));
         Assert.Equal("image=Textures/Terrain/Mountain", Terrain(lines, 2, 16));
         Assert.Equal(new[] { "Desa el mapa!" }, Texts(lines, "SaveMapText"));
+        Assert.Equal(new[] { "5", "7" }, Texts(lines, "xOffsetInputField").Concat(Texts(lines, "yOffsetInputField")));
     }
 
     [Fact]
