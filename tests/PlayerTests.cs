@@ -31,9 +31,9 @@ public class PlayerTests
 
     static string ReplayTile(int x, int y) => $"mouse {80 + 100 * x} {140 + 100 * y}";
 
-    static string EditorTile(int x, int y) => $"mouse {92.5 + 25 * x} {102.5 + 25 * y}";
+    static string EditorTile(int x, int y) => System.FormattableString.Invariant($"mouse {92.5 + 25 * x} {102.5 + 25 * y}");
 
-    /// <summary>The terrain of each cell of the last board shown: rows from the top, cells from the left.</summary>
+    /// <summary>The terrain of cell [x,y] on the last board shown, which lists its rows from the top and each row's cells from the left.</summary>
     static string Terrain(List<string> lines, int x, int y, int width = 20, int height = 20)
     {
         List<string> sprites = Shown(lines, "CellSprite(Clone)");
@@ -94,11 +94,15 @@ public class PlayerTests
     public void R5_JumpsToTheEndTheStartAndAClickedRound()
     {
         List<string> lines = PlayReplay("call ReplayEventManager.GoToEnd", "show RoundText", "call ReplayEventManager.GoToStart", "show RoundText",
-                                        "mouse 320 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText",
+                                        "mouse 320 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText", "show Board",
                                         "mouse 620 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText", "key A", "show TileDetailsLocationText");
         // The bar's right edge is the last round, and the replay goes on working.
         Assert.Equal(new[] { "Ronda 4", "Ronda 0", "Ronda 2", "Ronda 4" }, Texts(lines, "RoundText"));
         Assert.Equal(new[] { "Casella [2,2] (amb offset: [102,202])" }, Texts(lines, "TileDetailsLocationText"));
+        // Round 2 draws round 3's attacks: the soldier's beam, and the catapult's impact as a star of four lines.
+        int attack = lines.FindIndex(line => line.Trim().StartsWith("Attack(Clone)"));
+        Assert.Equal(new[] { "Attack(Clone)", "ProgressBar(Clone)", "Attack(Clone)", "AttackLine(Clone)", "AttackLine(Clone)", "AttackLine(Clone)", "AttackLine(Clone)" },
+                     lines.Skip(attack).Take(7).Select(line => line.Trim().Split(' ')[0]));
     }
 
     [Fact]
@@ -242,11 +246,12 @@ public class PlayerTests
     [Fact]
     public void E4_TownsNeutralUnitsAndBasesArePlacedWithTheirMirror()
     {
-        List<string> lines = PlayEditor("set TownLoyaltyInputField 300", "call MapEditorManager.OnTownLoyaltyValueChanged", "show TownLoyaltyInputField",
+        List<string> lines = Play("call ReplayEventManager.OpenMapEditor", "frames 1", "call MapEditorManager.NewMapButtonClicked", "set TownLoyaltyInputField 300", "call MapEditorManager.OnTownLoyaltyValueChanged", "show TownLoyaltyInputField",
                                         "call MapEditorManager.SelectTown", EditorTile(1, 1), "click 0", "call MapEditorManager.SelectKnight", EditorTile(2, 2), "click 0",
                                         "call MapEditorManager.SelectTeamABase", EditorTile(3, 3), "click 0", "show Board");
         Assert.Equal(new[] { "200" }, Texts(lines, "TownLoyaltyInputField"));
-        Assert.Equal(new[] { "Town_N at=110,120", "Town_N at=535,120", "Knight_N at=135,145", "Knight_N at=510,145", "Base_A at=160,170", "Base_B at=485,170" },
+        // The symmetry is the dropdown's first option, rotational.
+        Assert.Equal(new[] { "Town_N at=110,120", "Town_N at=535,545", "Knight_N at=135,145", "Knight_N at=510,520", "Base_A at=160,170", "Base_B at=485,495" },
                      Shown(lines, "Entity(Clone)").Select(line => line.Split(' ')[1].Split('/')[2] + " " + line.Split(' ')[3]));
     }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -44,5 +45,38 @@ public class ReplayDataTests
         Assert.StartsWith("GAME REPLAY\n\nTeam A: Blaus\nTeam B: Vermells\nWinner: TeamA\n", text);
         Assert.Contains("of size [6,5] and offset [100,200]", text);
         Assert.Contains("Unit 3:\nR1: hola mon \n", text);
+    }
+
+    [Fact]
+    public void ReadsPointDecimalsOnAMachineWithACommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ca-ES");
+        try
+        {
+            var replay = new ReplayData(ReplayPath);
+            replay.ReadInitialData();
+            replay.ReadActions();
+            Assert.Equal(3.5f, replay.roundDataVec[1].marketInfo.woodToIron);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void ATownWithNoLoyaltyLeftChangesHands()
+    {
+        GameConstants.Initialize();
+        GameConstants.INITIAL_TOWN_LOYALTY = 10;
+        EntityInfo town = EntityInfo.CreateTown(new Location(0, 0), 30);
+        town.TakeDamage(Team.TeamA, 10);
+        Assert.Equal((Team.TeamA, 1), (town.GetTeam(), town.GetCurrentHealth()));
+        town.TakeDamage(Team.TeamB, 1);
+        Assert.Equal(Team.TeamB, town.GetTeam());
+        // A catapult's impact has no team: it leaves the town neutral.
+        town.TakeDamage(Team.Neutral, 1);
+        Assert.Equal(Team.Neutral, town.GetTeam());
     }
 }

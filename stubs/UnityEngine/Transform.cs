@@ -21,8 +21,6 @@ namespace UnityEngine
         internal float localAngle;
 
         public Transform parent => parentTransform;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         /// <summary>Moves the object under parent, keeping its local layout; null puts it at the scene root.</summary>
