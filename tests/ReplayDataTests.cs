@@ -9,12 +9,19 @@ public class ReplayDataTests
 {
     public static readonly string ReplayPath = Path.Combine(System.AppContext.BaseDirectory, "data", "replay.txt");
 
-    [Fact]
-    public void ReadsTheRoundsOfAReplayAsReplayManagerDoes()
+    /// <summary>Reads the test replay as ReplayManager reads one.</summary>
+    static ReplayData Read()
     {
         var replay = new ReplayData(ReplayPath);
         replay.ReadInitialData();
         replay.ReadActions();
+        return replay;
+    }
+
+    [Fact]
+    public void ReadsTheRoundsOfAReplayAsReplayManagerDoes()
+    {
+        ReplayData replay = Read();
 
         Assert.Equal(5, replay.GetRoundCount());
         Assert.Equal("Blaus", replay.teamA);
@@ -54,10 +61,7 @@ public class ReplayDataTests
         CultureInfo.CurrentCulture = new CultureInfo("ca-ES");
         try
         {
-            var replay = new ReplayData(ReplayPath);
-            replay.ReadInitialData();
-            replay.ReadActions();
-            Assert.Equal(3.5f, replay.roundDataVec[1].marketInfo.woodToIron);
+            Assert.Equal(3.5f, Read().roundDataVec[1].marketInfo.woodToIron);
         }
         finally
         {

@@ -202,8 +202,9 @@ public class Player
     void Show(string name)
     {
         GameObject shown = GameObject.Find(name);
-        if (name != "" && shown == null) Console.WriteLine("Not on screen: " + name);
-        foreach (GameObject root in name == "" ? SceneManager.rootObjects.ToList() : new List<GameObject> { shown }) if (root != null) Show(root, 0);
+        if (name == "") SceneManager.rootObjects.ToList().ForEach(root => Show(root, 0));
+        else if (shown == null) Console.WriteLine("Not on screen: " + name);
+        else Show(shown, 0);
     }
 
     void Show(GameObject o, int depth)
