@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Pairs an origin and a destination tile with the acting team.
 /// </summary>
-public class Action : MonoBehaviour
+public class Action
 {
     public Location origin;
     public Location dest;

@@ -200,7 +200,7 @@ public class MapEditorManager : MonoBehaviour
 
         // Splitting on both line-ending styles lets files written on any platform load. The saved
         // file is joined with "\n".
-        string[] mapInfo = new StreamReader(openFilePath).ReadToEnd().Split(new string[] { "\n", "\r\n" }, System.StringSplitOptions.None);
+        string[] mapInfo = File.ReadAllText(openFilePath).Split(new string[] { "\n", "\r\n" }, System.StringSplitOptions.None);
         int lineIndex = 0;
 
         // Line order: size, offsets, symmetry, five terrain blocks, towns, neutral units, Team A
