@@ -160,9 +160,11 @@ public class PlayerTests
         Assert.Equal(new[] { "0", "1" }, Texts(lines, "TeamAVPsText"));
     }
 
+    static string TempFile(string name) => Path.Combine(Path.GetTempPath(), name);
+
     static string OtherReplay()
     {
-        string path = Path.Combine(Path.GetTempPath(), "other_replay.txt");
+        string path = TempFile("other_replay.txt");
         File.WriteAllText(path, File.ReadAllText(Replay).Replace("Blaus", "Verds"));
         return path;
     }
@@ -264,8 +266,6 @@ public class PlayerTests
         Assert.Equal("image=Textures/Terrain/Plains", Terrain(lines, 5, 5));
         Assert.Equal(new[] { "Posa 1 base per equip per guardar..." }, Texts(lines, "SaveMapText"));
     }
-
-    static string TempFile(string name) => Path.Combine(Path.GetTempPath(), name);
 
     [Fact]
     public void E6_AMapIsSavedOnlyWithOneBaseATeam()

@@ -201,10 +201,9 @@ public class Player
     /// <summary>The renderer's stand-in: the active objects, one a line, indented by depth.</summary>
     void Show(string name)
     {
-        GameObject shown = GameObject.Find(name);
         if (name == "") SceneManager.rootObjects.ToList().ForEach(root => Show(root, 0));
-        else if (shown == null) Console.WriteLine("Not on screen: " + name);
-        else Show(shown, 0);
+        else if (GameObject.Find(name) is GameObject shown) Show(shown, 0);
+        else Console.WriteLine("Not on screen: " + name);
     }
 
     void Show(GameObject o, int depth)
