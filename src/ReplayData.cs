@@ -187,7 +187,7 @@ public class ReplayData
         while (--actionCount > 0)
         {
             List<string> action = ReadingUtils.ReadNextLineAsStringList(replay, ref lineIndex);
-            if (action[0].Equals("rnd")) {
+            if (action[0].Equals(ReplayKeywords.ROUND)) {
                 roundDataVec[roundDataVec.Count - 1].EndRound();
                 roundDataVec.Add(new RoundData(roundDataVec[roundDataVec.Count - 1]));
                 roundDataVec[roundDataVec.Count - 1].InitializeRound();
@@ -228,22 +228,22 @@ public class ReplayData
     {
         switch (action[0])
         {
-            case "res":
+            case ReplayKeywords.RESOURCES:
                 currentRound.SetResources(int.Parse(action[1]), Utils.StringToFloat(action[2]), Utils.StringToFloat(action[3]), Utils.StringToFloat(action[4]), int.Parse(action[5]));
                 break;
 
-            case "exc":
+            case ReplayKeywords.EXCHANGE_INFO:
                 currentRound.SetExchangeInfo(Utils.StringToFloat(action[1]), Utils.StringToFloat(action[2]));
                 break;
 
-            case "sch":
+            case ReplayKeywords.SCHEDULE:
                 currentRound.ScheduleEntity(new Location(int.Parse(action[1]), int.Parse(action[2])));
                 // The scheduled unit becomes the current entity, which the following actions use;
                 // field 3 is not read.
                 currentRound.GetCurrentEntity().SetBytecode(int.Parse(action[4]));
                 break;
 
-            case "mov":
+            case ReplayKeywords.MOVE:
                 {
                     int direction = int.Parse(action[1]);
                     Location moveLoc = ReadingUtils.AddDirectionToLocation(currentRound.currentEntity, direction);
@@ -251,7 +251,7 @@ public class ReplayData
                 }
                 break;
 
-            case "rep":
+            case ReplayKeywords.REPAIR:
                 {
                     int direction = int.Parse(action[1]);
                     Location repairLoc = ReadingUtils.AddDirectionToLocation(currentRound.currentEntity, direction);
@@ -259,7 +259,7 @@ public class ReplayData
                 }
                 break;
 
-            case "atk":
+            case ReplayKeywords.ATTACK:
                 {
                     int x = int.Parse(action[1]);
                     int y = int.Parse(action[2]);
@@ -267,7 +267,7 @@ public class ReplayData
                 }
                 break;
 
-            case "cat":
+            case ReplayKeywords.CATAPULT_IMPACT:
             {
                 int x = int.Parse(action[1]);
                 int y = int.Parse(action[2]);
@@ -275,7 +275,7 @@ public class ReplayData
                 break;
             }
 
-            case "spn":
+            case ReplayKeywords.SPAWN:
                 {
                     int direction = int.Parse(action[1]);
                     Location spawnLoc = ReadingUtils.AddDirectionToLocation(currentRound.currentEntity, direction);
@@ -288,23 +288,23 @@ public class ReplayData
                 }
                 break;
 
-            case "gat":
+            case ReplayKeywords.GATHER:
                 currentRound.Gather();
                 break;
 
-            case "dep":
+            case ReplayKeywords.DEPOSIT:
                 currentRound.Deposit();
                 break;
 
-            case "dot":
+            case ReplayKeywords.DRAW_DOT:
                 currentRound.GetCurrentEntity().AddDot(int.Parse(action[1]), int.Parse(action[2]), action[3]);
                 break;
 
-            case "lin":
+            case ReplayKeywords.DRAW_LINE:
                 currentRound.GetCurrentEntity().AddLine(int.Parse(action[1]), int.Parse(action[2]), int.Parse(action[3]), int.Parse(action[4]), action[5]);
                 break;
 
-            case "dbg":
+            case ReplayKeywords.DEBUG:
             {
                 string answer = "";
                 // Field 1 is skipped; the remaining words are joined with a trailing space.
@@ -316,12 +316,12 @@ public class ReplayData
                 break;
             }
 
-            case "cqr":
+            case ReplayKeywords.CONQUER:
                 currentRound.KillUnitByUnexpectedReasons(currentRound.GetCurrentEntity());
                 break;
 
             // Accepted and ignored.
-            case "kil":
+            case ReplayKeywords.KILL:
                 break;
 
             default:
