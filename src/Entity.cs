@@ -66,7 +66,7 @@ public class Entity : MonoBehaviour
 
     private void SetHealthBar()
     {
-        float currentHealthFraction = (float)currentInfo.GetCurrentHealth() / (float)currentInfo.GetMaxHealth();
+        float currentHealthFraction = (float)currentInfo.GetCurrentHealth() / currentInfo.GetMaxHealth();
         healthBar.UpdateNextRoundHealth(currentHealthFraction);
         healthBar.UpdateCurrentRoundHealth(currentHealthFraction);
     }
@@ -108,12 +108,12 @@ public class Entity : MonoBehaviour
 
     private void UpdateHealthBar(float roundFraction)
     {
-        float currentHealthFraction = (float)currentInfo.GetCurrentHealth() / (float)currentInfo.GetMaxHealth();
+        float currentHealthFraction = (float)currentInfo.GetCurrentHealth() / currentInfo.GetMaxHealth();
         // With no next state the bar drains to zero over the round.
         float nextHealthFraction = 0;
         if (nextRoundInfo != null)
         {
-            nextHealthFraction = (float)nextRoundInfo.GetCurrentHealth() / (float)nextRoundInfo.GetMaxHealth();
+            nextHealthFraction = (float)nextRoundInfo.GetCurrentHealth() / nextRoundInfo.GetMaxHealth();
         }
         // Exact float equality only skips work, and an unchanged bar is already correct.
         if (currentHealthFraction.Equals(nextHealthFraction))

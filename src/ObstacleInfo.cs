@@ -56,7 +56,7 @@ public class ObstacleInfo
     /// </summary>
     public float GetHealthFraction()
     {
-        return ((float)health) / ((float)initialHealth);
+        return (float)health / initialHealth;
     }
 
     public void TakeDamage(int damage)

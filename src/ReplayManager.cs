@@ -244,7 +244,7 @@ public class ReplayManager : MonoBehaviour {
   }
 
   public float GetRoundFraction() {
-    return ((float)frame)/((float)framesPerRound);
+    return (float)frame/framesPerRound;
   }
 
   // computes whether the state after moving to the next round is unobservable in the replay (id est, we've reached the end of replay)

@@ -7,12 +7,12 @@ internal static class SelectedItemMethods
     /** Returns true if the selected item can be placed multiple times. */
     public static bool IsMultiplaceableTerrain(this SelectedItem selectedItem)
     {
-        return ((int)selectedItem) <= (int)SelectedItem.Water;
+        return selectedItem <= SelectedItem.Water;
     }
 
     public static bool IsTerrain(this SelectedItem selectedItem)
     {
-        return ((int)selectedItem) <= (int)SelectedItem.CrystalSource;
+        return selectedItem <= SelectedItem.CrystalSource;
     }
 
     public static TerrainType GetTerrain(this SelectedItem selectedItem)

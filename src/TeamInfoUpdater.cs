@@ -42,7 +42,7 @@ public class TeamInfoUpdater {
   }
 
   public void UpdateReplay(string teamName) {
-    nameText.text = teamName.ToString();
+    nameText.text = teamName;
     winnerImage.SetActive(false);
     victoryPointText.text = "0";
     totalResourceValueText.text = "0";

@@ -7,13 +7,12 @@ internal static class TerrainTypeMethods
 {
     public static bool IsPassable(this TerrainType type)
     {
-        // Relies on the enum's integer values: 0 to 3 pass, so the resource terrains at 1 to 3 are
-        // passable too.
-        return (int)type <= 3;
+        // Relies on the enum's order: Plains and the resource terrains after it pass.
+        return type <= TerrainType.CrystalSource;
     }
     public static bool IsAResource(this TerrainType type)
     {
-        return (int)type >= 1 && (int)type <= 3;
+        return type >= TerrainType.WoodSource && type <= TerrainType.CrystalSource;
     }
     public static ResourceType GetResourceType(this TerrainType type)
     {
