@@ -209,9 +209,9 @@ public class MapEditorManager : MonoBehaviour
         int width = int.Parse(generalMetadata[0]);
         int height = int.Parse(generalMetadata[1]);
 
-        List<string> nextLine1 = ReadingUtils.ReadNextLineAsStringList(mapInfo, ref lineIndex);
-        int mapOffsetX = int.Parse(nextLine1[0]);
-        int mapOffsetY = int.Parse(nextLine1[1]);
+        List<string> offsetMetadata = ReadingUtils.ReadNextLineAsStringList(mapInfo, ref lineIndex);
+        int mapOffsetX = int.Parse(offsetMetadata[0]);
+        int mapOffsetY = int.Parse(offsetMetadata[1]);
         xOffsetInputField.text = mapOffsetX.ToString();
         yOffsetInputField.text = mapOffsetY.ToString();
 

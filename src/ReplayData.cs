@@ -48,10 +48,10 @@ public class ReplayData
         int terrainCount = ReadingUtils.ReadNextLineAsInt(replay, ref lineIndex);
         for (int i = 0; i < terrainCount; i++)
         {
-            List<int> tmp = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
-            if (Utils.DEBUG) Debug.Assert(tmp.Count == 2);
-            int x = tmp[0];
-            int y = tmp[1];
+            List<int> tile = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
+            if (Utils.DEBUG) Debug.Assert(tile.Count == 2);
+            int x = tile[0];
+            int y = tile[1];
 
             terrainMap[x][y] = terrainType;
             initialRound.SetTerrain(new Location(x, y), terrainType);
@@ -93,22 +93,22 @@ public class ReplayData
         int townCount = ReadingUtils.ReadNextLineAsInt(replay, ref lineIndex);
         for (int i = 0; i < townCount; i++)
         {
-            List<int> tmp = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
-            if (Utils.DEBUG) Debug.Assert(tmp.Count == 3);
-            initialRound.AddEntity(EntityInfo.CreateTown(new Location(tmp[0], tmp[1]), tmp[2]));
+            List<int> townData = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
+            if (Utils.DEBUG) Debug.Assert(townData.Count == 3);
+            initialRound.AddEntity(EntityInfo.CreateTown(new Location(townData[0], townData[1]), townData[2]));
         }
 
         int neutralAICount = ReadingUtils.ReadNextLineAsInt(replay, ref lineIndex);
         for (int i = 0; i < neutralAICount; i++)
         {
-            List<int> tmp = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
-            if (Utils.DEBUG) Debug.Assert(tmp.Count == 4);
+            List<int> neutralUnitData = ReadingUtils.ReadNextLineAsIntList(replay, ref lineIndex);
+            if (Utils.DEBUG) Debug.Assert(neutralUnitData.Count == 4);
             initialRound.AddEntity(
                 new EntityInfo(
-                    tmp[3],
-                    (EntityType)tmp[2],
+                    neutralUnitData[3],
+                    (EntityType)neutralUnitData[2],
                     Team.Neutral,
-                    new Location(tmp[0], tmp[1]),
+                    new Location(neutralUnitData[0], neutralUnitData[1]),
                     0,
                     EntityStatus.ALIVE));
         }

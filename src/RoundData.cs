@@ -54,10 +54,10 @@ public class RoundData
         // Initialize unit map (this will be filled after the UPDATE)
         entityMap = new SortedDictionary<int, EntityInfo>();
 
-        // Initialize entatibsDied to empty.
+        // Initialize entitiesKilledThisRound to empty.
         entitiesKilledThisRound = new SortedDictionary<int, EntityInfo>();
         
-        // Initialize toAdd to empty
+        // Initialize entitiesToBeSpawnedNextRound to empty
         entitiesToBeSpawnedNextRound = new SortedDictionary<int, EntityInfo>();
 
         attackList = new List<AttackInfo>();
@@ -88,7 +88,7 @@ public class RoundData
         // Initialize unit map (this will be filled after the UPDATE)
         entityMap = new SortedDictionary<int, EntityInfo>();
 
-        // Initialize entatibsDied to empty.
+        // Initialize entitiesKilledThisRound to empty.
         entitiesKilledThisRound = new SortedDictionary<int, EntityInfo>();
 
         // Initialize entitiesToBeSpawnedNextRound to empty
@@ -301,8 +301,8 @@ public class RoundData
         var attackLoc = GetCell(target);
         // AoE hits the 3x3 block around the target, including the centre and any entity there,
         // clipped to the board; friendly units are not skipped.
-        var entityX = EntityTypeMethods.HasAoEAttack(attacker.GetEntityType());
-        if (entityX)
+        var hasAoEAttack = EntityTypeMethods.HasAoEAttack(attacker.GetEntityType());
+        if (hasAoEAttack)
         {
             int[] rangeArray = { -1, 0, 1 };
             foreach (int i in rangeArray)
@@ -324,7 +324,7 @@ public class RoundData
 
         attacker.Attack();
         // The attack is recorded even when no entity was hit, so empty-tile attacks still show.
-        attackList.Add(new AttackInfo(currentEntity, target, (entityX ? AttackType.AoE : AttackType.Single), attacker.GetTeam()));
+        attackList.Add(new AttackInfo(currentEntity, target, (hasAoEAttack ? AttackType.AoE : AttackType.Single), attacker.GetTeam()));
     }
 
     /// <summary>

@@ -12,10 +12,10 @@ public class TeamInfo
     public Dictionary<ResourceType, float> resourceCount;
     public Dictionary<EntityType, int> entityCount;
 
-    public TeamInfo(string _name, Team _id)
+    public TeamInfo(string _name, Team _team)
     {
         name = _name;
-        team = _id;
+        team = _team;
         victoryPoints = 0;
         resourceCount = new Dictionary<ResourceType, float>();
         entityCount = new Dictionary<EntityType, int>();
