@@ -103,7 +103,6 @@ public class EntityDetailsUpdater
 
     public void UpdateInfo(EntityInfo entityInfo, string consoleLog)
     {
-        Location location = entityInfo.GetLocation();
         sprite.overrideSprite = Resources.Load<Sprite>(entityInfo.GetSpritePath());
         
         healthText.text = entityInfo.GetCurrentHealth() + "/" + entityInfo.GetMaxHealth();

@@ -123,13 +123,12 @@ public class Obstacle : MonoBehaviour
     private Vector2 GetPixelSize()
     {
         float cellSize = GameObject.Find("Board").GetComponent<Board>().cellSize;
-        float cterm = 1f;
         float MIN_RELATIVE_CTERM = 0.3f;
         float MAX_RELATIVE_CTERM = 0.7f;
         float MIN_INITIAL_HEALTH = 10f;
         float MAX_INITIAL_HEALTH = 500f;
         float clampedInitialHealth = Mathf.Clamp(currentInfo.GetInitialHealth(), MIN_INITIAL_HEALTH, MAX_INITIAL_HEALTH);
-        cterm = MIN_RELATIVE_CTERM + (MAX_RELATIVE_CTERM - MIN_RELATIVE_CTERM) * 
+        float cterm = MIN_RELATIVE_CTERM + (MAX_RELATIVE_CTERM - MIN_RELATIVE_CTERM) * 
             (Mathf.Log(clampedInitialHealth) - Mathf.Log(MIN_INITIAL_HEALTH)) / (Mathf.Log(MAX_INITIAL_HEALTH) - Mathf.Log(MIN_INITIAL_HEALTH));
         return new Vector2(cellSize * cterm, cellSize * cterm);
     }

@@ -28,8 +28,6 @@ public class ObstacleDetailsUpdater
 
     public void UpdateInfo(ObstacleInfo obstacleInfo)
     {
-        Location pos = obstacleInfo.GetLocation();
-
         healthText.text = obstacleInfo.GetHealth() + "/" + obstacleInfo.GetInitialHealth();
     }
 
