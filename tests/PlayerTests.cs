@@ -41,7 +41,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void M1_MainMenuOpensTheGuideTheReplaysAndTheEditorAndQuits()
+    public void MainMenuOpensTheGuideTheReplaysAndTheEditorAndQuits()
     {
         List<string> lines = Play("call ReplayEventManager.OpenClientGuideURL", "call ReplayEventManager.ChooseReplayFile", "", "frames 1",
                                   "show", "call ReplayEventManager.Quit", "show");
@@ -51,7 +51,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R1_OpeningReplaysShowsTheBoardTheTeamsAndTheFirstRound()
+    public void OpeningReplaysShowsTheBoardTheTeamsAndTheFirstRound()
     {
         List<string> lines = Play("call ReplayEventManager.ChooseReplayFile", Replay + ";" + Replay, "frames 2", "show");
         Assert.Equal("Board at=20,80 size=620x520", Shown(lines, "Board")[0]);
@@ -63,7 +63,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R2_SpacePlaysAndPausesAndTheWinnerShowsAtTheEnd()
+    public void SpacePlaysAndPausesAndTheWinnerShowsAtTheEnd()
     {
         List<string> lines = PlayReplay("key Space", "frames 4", "key Space", "show RoundText", "frames 20", "show RoundText",
                                         "key Space", "frames 60", "show RoundText", "show TeamANameLabel", "show TeamBNameLabel");
@@ -73,7 +73,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R3_ArrowsStepOneRoundForwardAndBack()
+    public void ArrowsStepOneRoundForwardAndBack()
     {
         List<string> lines = PlayReplay("key RightArrow", "frames 20", "show RoundPanel", "key RightArrow", "frames 3", "key LeftArrow", "show RoundText",
                                         "key LeftArrow", "show RoundText");
@@ -82,7 +82,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R4_UpAndDownArrowsChangeThePlayingSpeed()
+    public void UpAndDownArrowsChangeThePlayingSpeed()
     {
         // At the start a round takes 12.5 frames; three speed-ups make it 3.7, four slow-downs 18.75.
         List<string> lines = PlayReplay("key UpArrow", "key UpArrow", "key UpArrow", "key Space", "frames 3", "key Space", "show RoundText",
@@ -91,7 +91,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R5_JumpsToTheEndTheStartAndAClickedRound()
+    public void JumpsToTheEndTheStartAndAClickedRound()
     {
         List<string> lines = PlayReplay("call ReplayEventManager.GoToEnd", "show RoundText", "call ReplayEventManager.GoToStart", "show RoundText",
                                         "mouse 320 40", "call ReplayEventManager.RoundPanelClicked", "show RoundText", "show Board",
@@ -106,7 +106,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R6_AClickSelectsATileAndItsUnitWhichTheSelectionFollows()
+    public void AClickSelectsATileAndItsUnitWhichTheSelectionFollows()
     {
         // The first click is near the upper-right corner of [0,0], inside the board's border.
         List<string> lines = PlayReplay("mouse 125 185", "click 0", "show Board", "show TileDetailsGroup", "click 0", "show TileDetailsGroup",
@@ -123,7 +123,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R7_WASDMovesTheSelectionAroundTheEdgesAndEscapeClearsIt()
+    public void WASDMovesTheSelectionAroundTheEdgesAndEscapeClearsIt()
     {
         List<string> lines = PlayReplay("key A", "show TileDetailsLocationText", "key W", "key W", "key W", "show TileDetailsLocationText",
                                         "key D 30", "show TileDetailsLocationText", "key Escape", "show TileDetailsGroup");
@@ -133,7 +133,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R8_VTogglesTheDebugDotsAndLinesOfTheSelectedUnitOnly()
+    public void VTogglesTheDebugDotsAndLinesOfTheSelectedUnitOnly()
     {
         List<string> lines = PlayReplay("key V", "show Board", "show ToggleVisiblesButton", "key V", "show Board",
                                         "key RightArrow", "frames 20", "key V", ReplayTile(1, 1), "click 0", "show Board",
@@ -151,7 +151,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R9_TeamPanelsAndMarketRatesFollowTheRound()
+    public void TeamPanelsAndMarketRatesFollowTheRound()
     {
         List<string> lines = PlayReplay("show WoodToIronText", "show TeamANameLabel", "key RightArrow", "frames 20", "show WoodToIronText", "show TeamANameLabel");
         Assert.Equal(new[] { "3.00:1", "3.50:1" }, Texts(lines, "WoodToIronText"));
@@ -170,7 +170,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R10_NextAndPreviousGame()
+    public void NextAndPreviousGame()
     {
         List<string> lines = Play("call ReplayEventManager.ChooseReplayFile", Replay + ";" + OtherReplay(), "frames 2",
                                   "call ReplayEventManager.LoadNextGame", "call ReplayEventManager.LoadNextGame", "show GameNumberText", "show TeamANameLabel",
@@ -180,7 +180,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R11_TheQuitDialogHoldsInputUntilNoOrYes()
+    public void TheQuitDialogHoldsInputUntilNoOrYes()
     {
         List<string> lines = PlayReplay("call ReplayEventManager.QuitButtonPress", "show GameDialog", "key RightArrow", "frames 20",
                                         "call ReplayEventManager.GoToEnd", "show RoundText", "call ReplayEventManager.DialogPressNo", "show GameDialog",
@@ -192,7 +192,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void R12_OtherReplaysChosenInTheReplayScene()
+    public void OtherReplaysChosenInTheReplayScene()
     {
         List<string> lines = Play("call ReplayEventManager.ChooseReplayFile", Replay + ";" + Replay, "frames 2",
                                   "call ReplayEventManager.ChooseReplayFile", OtherReplay(), "show GameNumberText", "show TeamANameLabel");
@@ -201,7 +201,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E1_NewMapFromTheSizeAndSymmetryFields()
+    public void NewMapFromTheSizeAndSymmetryFields()
     {
         List<string> lines = Play("call ReplayEventManager.OpenMapEditor", "frames 1", "show UnitSelectorGroup",
                                   "set WidthInputField abc", "call MapEditorManager.OnWidthValueChanged", "set HeightInputField 70",
@@ -223,14 +223,14 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E2_ThePickedItemsButtonIsHighlighted()
+    public void ThePickedItemsButtonIsHighlighted()
     {
         List<string> lines = PlayEditor("show UnitSelectorGroup", "call MapEditorManager.SelectWater", "show UnitSelectorGroup");
         Assert.Equal(new[] { "MountainSelectorButton", "WaterSelectorButton" }, lines.Where(line => line.Contains("#ECDA10FF")).Select(line => line.Trim().Split(' ')[0]));
     }
 
     [Fact]
-    public void E3_PaintingIsMirroredAndADragThatShrinksBackRestoresTheTiles()
+    public void PaintingIsMirroredAndADragThatShrinksBackRestoresTheTiles()
     {
         List<string> lines = PlayEditor(EditorTile(2, 3), "click 0", "call MapEditorManager.SelectWater", EditorTile(6, 5), "click 0",
                                         "call MapEditorManager.SelectMountain", EditorTile(5, 5), "down 0", EditorTile(7, 6), "frames 1", "show Board");
@@ -246,7 +246,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E4_TownsNeutralUnitsAndBasesArePlacedWithTheirMirror()
+    public void TownsNeutralUnitsAndBasesArePlacedWithTheirMirror()
     {
         List<string> lines = Play("call ReplayEventManager.OpenMapEditor", "frames 1", "call MapEditorManager.NewMapButtonClicked", "set TownLoyaltyInputField 300", "call MapEditorManager.OnTownLoyaltyValueChanged", "show TownLoyaltyInputField",
                                         "call MapEditorManager.SelectTown", EditorTile(1, 1), "click 0", "call MapEditorManager.SelectKnight", EditorTile(2, 2), "click 0",
@@ -258,7 +258,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E5_TheRightButtonErasesUnitsAndTerrainWithTheirMirror()
+    public void TheRightButtonErasesUnitsAndTerrainWithTheirMirror()
     {
         List<string> lines = PlayEditor("call MapEditorManager.SelectTeamABase", EditorTile(3, 3), "click 0", "call MapEditorManager.SelectWater",
                                         EditorTile(5, 5), "click 0", EditorTile(16, 3), "click 1", EditorTile(14, 5), "click 1", "show");
@@ -268,7 +268,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E6_AMapIsSavedOnlyWithOneBaseATeam()
+    public void AMapIsSavedOnlyWithOneBaseATeam()
     {
         string path = TempFile("saved_map.txt");
         File.Delete(path);
@@ -281,7 +281,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E7_ASavedMapOpensWithItsTerrainTownsAndBases()
+    public void ASavedMapOpensWithItsTerrainTownsAndBases()
     {
         string path = TempFile("open_map.txt");
         File.WriteAllText(path, "20 20\n5 7\nVERTICAL\n1\n2 3\n0\n0\n0\n0\n1\n4 4 80\n0\n1 1\n1 18");
@@ -294,7 +294,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void E8_TheEditorGoesBackToTheMainMenu()
+    public void TheEditorGoesBackToTheMainMenu()
     {
         List<string> lines = PlayEditor("call MapEditorManager.GoToMainMenu", "frames 1", "show");
         Assert.Equal(new[] { "EventSystem at=590,310 size=100x100", "" }, lines);
