@@ -426,7 +426,8 @@ public class MapEditorManager : MonoBehaviour
         // The mirror copy goes to the opposite team. For Neutral this presumably stays Neutral.
         Team symmetricTeam = TeamMethods.Opposite(team);
 
-        // Ids come from historicUnitCount, which each EntityInfo constructor moves on, so the mirror copy's id is one more.
+        // Ids come from historicUnitCount, which each EntityInfo constructor moves on, so the mirror
+        // copy's id is one more.
         EntityInfo entityInfo = entityType == EntityType.Town
             ? EntityInfo.CreateTown(location, maxHealth)
             : new EntityInfo(EntityInfo.historicUnitCount, entityType, team, location, 0, EntityStatus.ALIVE);
